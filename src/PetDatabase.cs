@@ -1,0 +1,6 @@
+/// <summary>
+/// Holds the pet definitions.
+/// </summary>
+public class PetDatabase : EntityDatabase<PetDefinition>
+{
+}
