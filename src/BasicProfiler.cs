@@ -57,7 +57,7 @@ public class BasicProfiler
     public void Print(string text = null)
     {
         // Without any End since the last Reset, min and max print their sentinel extremes.
-        Debug.Log( ( (text != null ? text : this.text) + string.Format(" min : {0}, max : {1}, total : {2}", min.TotalMilliseconds, max.TotalMilliseconds, total.TotalMilliseconds) ) ); 
+        UnityEngine.Debug.Log( ( (text != null ? text : this.text) + string.Format(" min : {0}, max : {1}, total : {2}", min.TotalMilliseconds, max.TotalMilliseconds, total.TotalMilliseconds) ) ); 
         Reset();
     }
 }

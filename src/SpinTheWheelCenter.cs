@@ -141,7 +141,7 @@ public class SpinTheWheelCenter : UnityEngine.MonoBehaviour
 		// The edge strips are moved 0.025 toward negative z so they sit in front of the slice
 		// fill.
 		center.z = (center.z) - 0.025f;
-		int temp2 = positions.Count;
+		int temp2a = positions.Count;
 		UnityEngine.Vector3 temp3 = new UnityEngine.Vector3(UnityEngine.Mathf.Sin(startAngle), UnityEngine.Mathf.Cos(startAngle), 0);
 		// perp is the radius direction turned a quarter turn, so the strip has a width of
 		// offsetDist to one side of the start edge.
@@ -155,13 +155,13 @@ public class SpinTheWheelCenter : UnityEngine.MonoBehaviour
 		uvs.Add(new UnityEngine.Vector2(1,1));
 		uvs.Add(new UnityEngine.Vector2(0.45f,1));
 		
-		triangles.Add(temp2);
-		triangles.Add(temp2 + 1);
-		triangles.Add(temp2 + 2);
+		triangles.Add(temp2a);
+		triangles.Add(temp2a + 1);
+		triangles.Add(temp2a + 2);
 		
-		triangles.Add(temp2);
-		triangles.Add(temp2 + 2);
-		triangles.Add(temp2 + 3);
+		triangles.Add(temp2a);
+		triangles.Add(temp2a + 2);
+		triangles.Add(temp2a + 3);
 		
 		// The edge strips are white at 0.4 alpha whatever the slice colour.
 		UnityEngine.Color color1 = new UnityEngine.Color(1f,1f,1f, 0.4f);
