@@ -1,0 +1,57 @@
+// Replacement for the UI toolkit's basic widgets: labels, containers, click events, simple buttons, layers and controller attention groups.
+using UnityEngine;
+
+public class UIEvent
+{
+    public object payload;
+}
+
+public class UILabel : MonoBehaviour
+{
+    public string text;
+}
+
+public class UIContainer : MonoBehaviour
+{
+    public Vector2 size;
+    protected Vector2 lastSize;
+    protected bool layoutChildren = true;
+
+    /// <summary>Lays out the children for the current size; a plain container has nothing to arrange.</summary>
+    public virtual void DoLayout()
+    {
+    }
+}
+
+/// <summary>A click (the input system's OnClick message) sends methodName to the receiver with a
+/// UIEvent that carries the payload.</summary>
+public class UIButtonSimple : MonoBehaviour
+{
+    public GameObject receiver;
+    public string methodName;
+    public object payload;
+
+    private void OnClick()
+    {
+        receiver.SendMessage(methodName, new UIEvent { payload = payload });
+    }
+}
+
+public static class NGUITools
+{
+    /// <summary>Puts the object and everything under it on the layer.</summary>
+    public static void SetLayer(GameObject go, int layer)
+    {
+        go.layer = layer;
+        foreach (Transform child in go.transform)
+        {
+            SetLayer(child.gameObject, layer);
+        }
+    }
+}
+
+/// <summary>A group of controls that the controller input moves between.</summary>
+public class AttentionGroup
+{
+    public string ID;
+}
