@@ -45,6 +45,12 @@ namespace UnityEngine
             Prefs[key] = value;
             File.WriteAllText(file, JsonSerializer.Serialize(Prefs));
         }
+
+        public static void DeleteAll()
+        {
+            Prefs.Clear();
+            File.Delete(file);
+        }
     }
 
     public class TextAsset : Object

@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using UnityEngine;
+
+/// <summary>
+/// The start: the host creates the object that carries this component. Scenes are not part of these
+/// files, so Awake builds in code what the scene would hold, then enters the main menu.
+/// </summary>
+public class Game : MonoBehaviour
+{
+    public enum State
+    {
+        MainMenu,
+        Playing,
+        FallingDown,
+        GameOver
+    }
+
+    /// <summary>
+    /// A level that the level editor asks to play, or null.
+    /// </summary>
+    public static string PlayThisLevel;
+
+    private static readonly JsonSerializerOptions dataOptions = new JsonSerializerOptions
+    {
+        IncludeFields = true,
+        Converters = { new JsonStringEnumConverter() },
+    };
+
+    public GameDirector Director;
+    public GameMenu GameMenu;
+    public MusicPlayer MusicPlayer;
+    public Music Music;
+    public GameCamera gameCamera;
+    public Player Player;
+    public GameStartEnvironment StartEnvironment;
+    public LevelSpawner LevelSpawner;
+    public Helicopter Helicopter;
+    public FallingDownEnvironment FallingDownEnvironment;
+
+    private readonly Dictionary<State, GameState> states = new Dictionary<State, GameState>();
+    private GameState current;
+
+    public State CurrentState { get; private set; }
+    public State OldState { get; private set; }
+
+    private void Awake()
+    {
+        // Templates stay under an inactive object, as prefabs stay out of play.
+        Transform prefabs = new GameObject("Prefabs").transform;
+        prefabs.parent = transform;
+        prefabs.gameObject.SetActive(false);
+
+        GameObject characterPrefab = Build<MainMenuCharacter>(prefabs).gameObject;
+        Director = Build<GameDirector>(transform, director =>
+        {
+            director.Game = this;
+            director.mainMenuCharacterPrefab = characterPrefab;
+        });
+        Director.characterDatabase.entities = LoadData<List<CharacterDefinition>>("Characters");
+        Director.boardDatabase.entities = LoadData<List<BoardDefinition>>("Boards");
+        Director.petDatabase.entities = LoadData<List<PetDefinition>>("Pets");
+        foreach (CharacterDefinition character in Director.characterDatabase.entities)
+        {
+            character.SkinModel = Build<GamePlayerSkin>(prefabs);
+            CharacterTypeHelper.TryGetFromID(character.ID, out character.SkinModel.characterType);
+        }
+        foreach (BoardDefinition board in Director.boardDatabase.entities)
+        {
+            board.prefab = new GameObject(board.Name);
+            board.prefab.transform.parent = prefabs;
+        }
+        foreach (PetDefinition pet in Director.petDatabase.entities)
+        {
+            pet.Prefab = new GameObject(pet.Name);
+            pet.Prefab.transform.parent = prefabs;
+        }
+        Director.UserSettings = UserSettings.Load(Director);
+        GameDirector.StaticUserSettings = Director.UserSettings;
+
+        BuildScene();
+
+        GameMenu = Build<GameMenu>(transform);
+        foreach (Type view in typeof(View).Assembly.GetTypes())
+        {
+            if (view.IsSubclassOf(typeof(View)))
+            {
+                Build(view, GameMenu.transform, null, false);
+            }
+        }
+        GameMenu.Initialize(this);
+
+        states[State.MainMenu] = new GameStateMainMenu();
+        states[State.Playing] = new GameStatePlaying();
+        states[State.FallingDown] = new GameStateFallingDown { Environment = FallingDownEnvironment };
+        states[State.GameOver] = new GameStateGameOver();
+        foreach (GameState state in states.Values)
+        {
+            state.Setup(this);
+        }
+        SetState(State.MainMenu);
+    }
+
+    /// <summary>
+    /// The start environment with its cameras and the carousel's places, and the gameplay.
+    /// </summary>
+    private void BuildScene()
+    {
+        StartEnvironment = Build<GameStartEnvironment>(transform);
+        StartEnvironment.IdleCamera.transform.position = new Vector3(0, 2, -6);
+        StartEnvironment.IdleCamera.transform.rotation = Quaternion.Euler(10, 0, 0);
+        StartEnvironment.IdleCamera.fieldOfView = 50;
+        StartEnvironment.locationPrev.transform.position = new Vector3(-2, 0, 1);
+        StartEnvironment.locationPrev.offset = new Vector3(-3, 0, 0);
+        StartEnvironment.locationNext.transform.position = new Vector3(2, 0, 1);
+        StartEnvironment.locationNext.offset = new Vector3(3, 0, 0);
+        StartEnvironment.petLocation.position = new Vector3(1, 0, -1);
+        StartEnvironment.petLocation.rotation = Quaternion.Euler(0, 180, 0);
+        StartEnvironment.Initialize(this);
+
+        gameCamera = Build<GameCamera>(transform);
+        Player = Build<Player>(transform);
+        LevelSpawner = Build<LevelSpawner>(transform);
+        Helicopter = Build<Helicopter>(transform);
+        FallingDownEnvironment = Build<FallingDownEnvironment>(transform);
+        MusicPlayer = Build<MusicPlayer>(transform);
+        Music = Build<Music>(transform);
+        Music.menuTracks.Add(Resources.Load<AudioClip>("Music/Menu"));
+    }
+
+    private void Update()
+    {
+        if (current != null)
+        {
+            current.Step();
+        }
+    }
+
+    public void SetState(State state)
+    {
+        if (current != null)
+        {
+            OldState = CurrentState;
+            current.Disable();
+        }
+        CurrentState = state;
+        current = states[state];
+        current.Enable();
+    }
+
+    public T GetGameState<T>(State state) where T : GameState
+    {
+        return (T)states[state];
+    }
+
+    public void SaveUserSettings()
+    {
+        Director.UserSettings.Save();
+    }
+
+    public void ResetModules(bool firstTime)
+    {
+        LevelSpawner.ResetModules(firstTime);
+    }
+
+    public void UpdateModulesFromCamera(Camera camera, float x, bool force)
+    {
+        LevelSpawner.UpdateModules(camera, x, force);
+    }
+
+    /// <summary>
+    /// Data that a scene or the server would hold, from src/Resources.
+    /// </summary>
+    public static T LoadData<T>(string name)
+    {
+        return JsonSerializer.Deserialize<T>(Resources.Load<TextAsset>(name).text, dataOptions);
+    }
+
+    private static T Build<T>(Transform parent, Action<T> set = null) where T : Component
+    {
+        return (T)Build(typeof(T), parent, component => set?.Invoke((T)component), true);
+    }
+
+    /// <summary>
+    /// A new child object with the component. A scene would set the component's public references:
+    /// here those still unset get new child objects of their types, blank placeholders.
+    /// </summary>
+    private static Component Build(Type type, Transform parent, Action<Component> set, bool active)
+    {
+        GameObject go = new GameObject(type.Name);
+        go.SetActive(false);
+        go.transform.parent = parent;
+        Component component = go.AddComponent(type);
+        if (set != null)
+        {
+            set(component);
+        }
+        foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+        {
+            Type fieldType = field.FieldType;
+            if (field.GetValue(component) != null || !(fieldType == typeof(GameObject) || fieldType.IsSubclassOf(typeof(Component))))
+            {
+                continue;
+            }
+            if (fieldType == typeof(GameObject) || fieldType == typeof(Transform))
+            {
+                GameObject child = new GameObject(field.Name);
+                child.transform.parent = go.transform;
+                field.SetValue(component, fieldType == typeof(GameObject) ? (object)child : child.transform);
+            }
+            else
+            {
+                Component child = Build(fieldType, go.transform, null, true);
+                child.gameObject.name = field.Name;
+                field.SetValue(component, child);
+            }
+        }
+        go.SetActive(active);
+        return component;
+    }
+}

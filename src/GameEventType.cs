@@ -1,0 +1,7 @@
+public enum GameEventType
+{
+    BuyBoard,
+    LevelUpCharacter,
+    InviteFriend,
+    SpinTheWheel
+}

@@ -1,0 +1,6 @@
+public interface IGameView
+{
+    void Initialize(GameMenu gameMenu);
+
+    bool Finished { get; }
+}

@@ -1,0 +1,6 @@
+using System;
+
+public class ShopItem
+{
+    public static event Action<ShopItemType> ShopItemTypePurchased;
+}

@@ -1,0 +1,9 @@
+public enum ShopItemType
+{
+    BuyCoins,
+    BuyDiamonds,
+    Skateboard,
+    FinalBlast,
+    Headstart,
+    Shield
+}
