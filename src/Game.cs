@@ -27,7 +27,7 @@ public class Game : MonoBehaviour
     private static readonly JsonSerializerOptions dataOptions = new JsonSerializerOptions
     {
         IncludeFields = true,
-        Converters = { new JsonStringEnumConverter() },
+        Converters = { new JsonStringEnumConverter(), new AudioClipConverter() },
     };
 
     public GameDirector Director;
@@ -63,6 +63,9 @@ public class Game : MonoBehaviour
         Director.characterDatabase.entities = LoadData<List<CharacterDefinition>>("Characters");
         Director.boardDatabase.entities = LoadData<List<BoardDefinition>>("Boards");
         Director.petDatabase.entities = LoadData<List<PetDefinition>>("Pets");
+        Director.boostDatabase.entities = LoadData<List<BoostDefinition>>("Boosts");
+        Director.Sounds = LoadData<SoundDatabase>("Sounds");
+        AudioPool.InitializePool(8);
         foreach (CharacterDefinition character in Director.characterDatabase.entities)
         {
             character.SkinModel = Build<GamePlayerSkin>(prefabs);
@@ -177,6 +180,22 @@ public class Game : MonoBehaviour
     public static T LoadData<T>(string name)
     {
         return JsonSerializer.Deserialize<T>(Resources.Load<TextAsset>(name).text, dataOptions);
+    }
+
+    /// <summary>
+    /// In the data, a sound's clip is the path of the asset.
+    /// </summary>
+    private class AudioClipConverter : JsonConverter<AudioClip>
+    {
+        public override AudioClip Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
+        {
+            return Resources.Load<AudioClip>(reader.GetString());
+        }
+
+        public override void Write(Utf8JsonWriter writer, AudioClip value, JsonSerializerOptions options)
+        {
+            writer.WriteStringValue(value.name);
+        }
     }
 
     private static T Build<T>(Transform parent, Action<T> set = null) where T : Component

@@ -14,6 +14,7 @@ public class GameDirector : MonoBehaviour
     public CharacterDatabase characterDatabase;
     public BoardDatabase boardDatabase;
     public PetDatabase petDatabase;
+    public BoostDatabase boostDatabase;
     public GameObject mainMenuCharacterPrefab;
 
     public ConfigurationManager ConfigurationManager = new ConfigurationManager();
@@ -21,6 +22,7 @@ public class GameDirector : MonoBehaviour
     public CloudClient CloudClient = new CloudClient();
 
     public UserSettings UserSettings { get; set; }
+    public SoundDatabase Sounds { get; set; }
 
     /// <summary>
     /// Sends the user's settings to the cloud server.

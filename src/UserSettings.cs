@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// What the user has: currency, characters, boards and pets. Save keeps it in PlayerPrefs; Load
+/// What the user has: currency, characters, boards, pets and boosts, and the game's settings. Save keeps it in PlayerPrefs; Load
 /// gives it back at the start.
 /// </summary>
 public class UserSettings
@@ -20,6 +20,12 @@ public class UserSettings
     [JsonSerializable("pets")]
     public PetManager Pets { get; set; }
 
+    [JsonSerializable("boosts")]
+    public BoostManager Boosts { get; set; }
+
+    [JsonSerializable("settings")]
+    public GameSettings Settings { get; set; }
+
     [JsonSerializable("tutorial")]
     public bool TutorialActive { get; set; }
 
@@ -29,28 +35,42 @@ public class UserSettings
     }
 
     /// <summary>
-    /// A new user owns the first character and the first board of the data, and uses them.
+    /// A new user owns the first character and the first board of the data, and uses them. The user
+    /// holds a stock of each boost.
     /// </summary>
     public static UserSettings Load(GameDirector director)
     {
         string saved = PlayerPrefs.GetString(PrefsKey, null);
+        UserSettings settings;
         if (saved == null)
         {
-            UserSettings settings = new UserSettings
+            settings = new UserSettings
             {
                 Currency = new Currency(),
                 Characters = new EntityManager<CharacterDefinition, Character>(),
                 Boards = new EntityManager<BoardDefinition, Board>(),
                 Pets = new PetManager(),
+                Boosts = new BoostManager(),
+                Settings = new GameSettings(),
             };
             settings.Characters.Current = settings.Characters.Create(director.characterDatabase.entities[0]);
             settings.Boards.Current = settings.Boards.Create(director.boardDatabase.entities[0]);
-            return settings;
         }
-        UserSettings loaded = JsonMapper.FromJson<UserSettings>(saved);
-        loaded.Characters.Resolve(director.characterDatabase);
-        loaded.Boards.Resolve(director.boardDatabase);
-        loaded.Pets.Resolve(director.petDatabase);
-        return loaded;
+        else
+        {
+            settings = JsonMapper.FromJson<UserSettings>(saved);
+            settings.Characters.Resolve(director.characterDatabase);
+            settings.Boards.Resolve(director.boardDatabase);
+            settings.Pets.Resolve(director.petDatabase);
+            settings.Boosts.Resolve(director.boostDatabase);
+        }
+        foreach (BoostDefinition boost in director.boostDatabase.entities)
+        {
+            if (settings.Boosts.GetEntityFromDefinition(boost) == null)
+            {
+                settings.Boosts.Create(boost);
+            }
+        }
+        return settings;
     }
 }
