@@ -65,6 +65,7 @@ public class Game : MonoBehaviour
         Director.petDatabase.entities = LoadData<List<PetDefinition>>("Pets");
         Director.boostDatabase.entities = LoadData<List<BoostDefinition>>("Boosts");
         Director.Sounds = LoadData<SoundDatabase>("Sounds");
+        Director.InAppPurchaseManager = new InAppPurchaseManager(this, LoadData<List<InAppProduct>>("StoreProducts"));
         AudioPool.InitializePool(8);
         foreach (CharacterDefinition character in Director.characterDatabase.entities)
         {
@@ -105,6 +106,7 @@ public class Game : MonoBehaviour
             state.Setup(this);
         }
         SetState(State.MainMenu);
+        Director.IsFullyInitialized = true;
     }
 
     /// <summary>

@@ -20,9 +20,16 @@ public class GameDirector : MonoBehaviour
     public ConfigurationManager ConfigurationManager = new ConfigurationManager();
     public GameEventManager GameEventManager = new GameEventManager();
     public CloudClient CloudClient = new CloudClient();
+    public FacebookClient FacebookClient = new FacebookClient();
 
     public UserSettings UserSettings { get; set; }
     public SoundDatabase Sounds { get; set; }
+    public InAppPurchaseManager InAppPurchaseManager { get; set; }
+
+    /// <summary>
+    /// Set once the start has built everything and entered the first state.
+    /// </summary>
+    public bool IsFullyInitialized { get; set; }
 
     /// <summary>
     /// Sends the user's settings to the cloud server.

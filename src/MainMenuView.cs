@@ -5,8 +5,11 @@ public class MainMenuView : View, IGameView
 {
     public MainMenuBoardsPanel boards;
 
+    private Game game;
+
     public void Initialize(GameMenu gameMenu)
     {
+        game = gameMenu.Game;
         boards.Initialize(gameMenu);
     }
 
@@ -18,5 +21,10 @@ public class MainMenuView : View, IGameView
     public void Show(bool firstTime)
     {
         boards.UpdateSaleSticker();
+    }
+
+    public void FacebookLoginClicked(UIEvent e)
+    {
+        game.Director.FacebookClient.Login();
     }
 }
