@@ -6,6 +6,14 @@ using UnityEngine;
 public class BoardDefinition : EntityDefinition<BoardDefinition>
 {
     public string Name;
+    public BoardRarity rarity;
+    /// <summary>
+    /// The bonus in percent that the board gives at level 0, and what each level adds.
+    /// </summary>
+    public float startingValue;
+    public float valuePerLevel;
+    public int bucksPrice;
+    public int coinPrice;
     /// <summary>
     /// Set for a board sold in the app store; the configuration holds its product info.
     /// </summary>
@@ -13,4 +21,9 @@ public class BoardDefinition : EntityDefinition<BoardDefinition>
 
     [JsonIgnore]
     public GameObject prefab;
+
+    public float GetModifierValue(Game game, int level)
+    {
+        return startingValue + valuePerLevel * level;
+    }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Text.Json.Serialization;
 
@@ -6,6 +7,8 @@ using System.Text.Json.Serialization;
 public class CharacterDefinition : EntityDefinition<CharacterDefinition>
 {
     public string Name;
+    public CharacterAbility Ability;
+    public List<Outfit> Outfits;
     public int CoinPrice;
     public int BucksPrice;
     /// <summary>

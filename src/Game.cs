@@ -62,6 +62,7 @@ public class Game : MonoBehaviour
         });
         Director.characterDatabase.entities = LoadData<List<CharacterDefinition>>("Characters");
         Director.boardDatabase.entities = LoadData<List<BoardDefinition>>("Boards");
+        Director.boardDatabase.upgradePrices = LoadData<Dictionary<BoardRarity, List<int>>>("BoardUpgradePrices");
         Director.petDatabase.entities = LoadData<List<PetDefinition>>("Pets");
         Director.boostDatabase.entities = LoadData<List<BoostDefinition>>("Boosts");
         Director.Sounds = LoadData<SoundDatabase>("Sounds");
@@ -95,8 +96,19 @@ public class Game : MonoBehaviour
                 Build(view, GameMenu.transform, null, false);
             }
         }
-        GameMenu.Initialize(this);
-
+        // The main menu's two tab buttons, and the browser's prices inside the buy button.
+        MainMenuView mainMenu = GameMenu.GetComponentsInChildren<MainMenuView>(true)[0];
+        Build<UITabButton>(mainMenu.tabs.transform).name = "CharactersTab";
+        Build<UITabButton>(mainMenu.tabs.transform).name = "BoardsTab";
+        MainMenuCharacters browser = mainMenu.characters;
+        browser.coinsPrice.transform.parent = browser.coinsPivot.transform;
+        browser.bucksPrice.transform.parent = browser.bucksPivot.transform;
+        browser.iapPrice.transform.parent = browser.iapPivot.transform;
+        browser.salesPrice.transform.parent = browser.salesPivot.transform;
+        foreach (GameObject pivot in new[] { browser.coinsPivot, browser.bucksPivot, browser.iapPivot, browser.salesPivot })
+        {
+            pivot.transform.parent = browser.buyButton.transform;
+        }
         states[State.MainMenu] = new GameStateMainMenu();
         states[State.Playing] = new GameStatePlaying();
         states[State.FallingDown] = new GameStateFallingDown { Environment = FallingDownEnvironment };
@@ -105,6 +117,8 @@ public class Game : MonoBehaviour
         {
             state.Setup(this);
         }
+        GameMenu.Initialize(this);
+
         SetState(State.MainMenu);
         Director.IsFullyInitialized = true;
     }
@@ -134,6 +148,10 @@ public class Game : MonoBehaviour
         MusicPlayer = Build<MusicPlayer>(transform);
         Music = Build<Music>(transform);
         Music.menuTracks.Add(Resources.Load<AudioClip>("Music/Menu"));
+        foreach (CharacterDefinition character in Director.characterDatabase.entities)
+        {
+            Music.menuTracks.Add(Resources.Load<AudioClip>("Music/" + character.Name));
+        }
     }
 
     private void Update()

@@ -1,8 +1,10 @@
 /// <summary>
-/// The main menu: the boards panel and what else the menu shows.
+/// The main menu: its tabs show the character browser or the boards panel.
 /// </summary>
 public class MainMenuView : View, IGameView
 {
+    public UITab tabs;
+    public MainMenuCharacters characters;
     public MainMenuBoardsPanel boards;
 
     private Game game;
@@ -10,7 +12,9 @@ public class MainMenuView : View, IGameView
     public void Initialize(GameMenu gameMenu)
     {
         game = gameMenu.Game;
+        characters.Initialize(game);
         boards.Initialize(gameMenu);
+        tabs.TabIndexChanged += ShowTab;
     }
 
     public bool Finished
@@ -20,7 +24,20 @@ public class MainMenuView : View, IGameView
 
     public void Show(bool firstTime)
     {
+        characters.Refresh();
+        ShowTab(tabs.TabIndex);
         boards.UpdateSaleSticker();
+    }
+
+    /// <summary>
+    /// Tab 0 is the character browser, tab 1 the boards panel.
+    /// </summary>
+    private void ShowTab(int index)
+    {
+        (index == 0 ? boards.gameObject : characters.gameObject).SendMessage("TabHidden", null);
+        characters.gameObject.SetActive(index == 0);
+        boards.gameObject.SetActive(index != 0);
+        (index == 0 ? characters.gameObject : boards.gameObject).SendMessage("TabShown", null);
     }
 
     public void FacebookLoginClicked(UIEvent e)

@@ -94,24 +94,8 @@ public class EngineScriptsTests
 
         string Format(string text, TimeSpan min, TimeSpan max) =>
             text + string.Format(" min : {0}, max : {1}, total : {2}", min.TotalMilliseconds, max.TotalMilliseconds, (slow + fast).TotalMilliseconds);
-        Assert.Equal(Format("load", fast, slow), Printed(() => profiler.Print()));
-        Assert.Equal(Format("again", TimeSpan.MaxValue, TimeSpan.MinValue), Printed(() => profiler.Print("again")));
-    }
-
-    static string Printed(Action action)
-    {
-        TextWriter console = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString().TrimEnd();
+        Assert.Equal(Format("load", fast, slow), TestGame.Printed(() => profiler.Print()));
+        Assert.Equal(Format("again", TimeSpan.MaxValue, TimeSpan.MinValue), TestGame.Printed(() => profiler.Print("again")));
     }
 
     [Fact]

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -31,5 +33,30 @@ public static class TestGame
     public static MainMenuCharacter Carousel(CharacterDefinition character)
     {
         return character.SkinModel.transform.parent.parent.GetComponent<MainMenuCharacter>();
+    }
+
+    /// <summary>
+    /// What the action writes to the log.
+    /// </summary>
+    public static string Printed(Action action)
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString().TrimEnd();
+    }
+
+    public static void Click(Component target, string handler)
+    {
+        target.gameObject.SendMessage(handler, new UIEvent());
+        Frames(0.2f);
     }
 }

@@ -1,0 +1,5 @@
+public enum BoardRarity
+{
+    Common,
+    Rare
+}
