@@ -5,7 +5,16 @@ using UnityEngine;
 [Serializable]
 public class BoardDefinition : EntityDefinition<BoardDefinition>
 {
+    public enum BoardClass
+    {
+        Board,
+        Scooter,
+        Hoverboard
+    }
+
     public string Name;
+    public BoardClass boardClass;
+    public BoardType boardType = new BoardType();
     public BoardRarity rarity;
     /// <summary>
     /// The bonus in percent that the board gives at level 0, and what each level adds.

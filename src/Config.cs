@@ -9,6 +9,8 @@ public class Config
 {
     public int CoinsPerInvite;
     public List<InAppProductTactileInfo> InAppProducts = new List<InAppProductTactileInfo>();
+    public List<TokenDefinition> Tokens = new List<TokenDefinition>();
+    public List<SpinWheelDefinition> SpinWheels = new List<SpinWheelDefinition>();
 
     /// <summary>
     /// The product whose full identifier ends with the partial one, or null.

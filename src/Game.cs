@@ -45,6 +45,10 @@ public class Game : MonoBehaviour
     private GameState current;
 
     public State CurrentState { get; private set; }
+    /// <summary>
+    /// While set, changes of the currency are not announced to the user.
+    /// </summary>
+    public bool DisableCurrecyNotification { get; set; }
     public State OldState { get; private set; }
 
     private void Awake()
@@ -96,10 +100,14 @@ public class Game : MonoBehaviour
                 Build(view, GameMenu.transform, null, false);
             }
         }
-        // The main menu's two tab buttons, and the browser's prices inside the buy button.
+        // The main menu's two tab buttons, the spin view's share button and wheel colours, and the
+        // browser's prices inside the buy button.
         MainMenuView mainMenu = GameMenu.GetComponentsInChildren<MainMenuView>(true)[0];
         Build<UITabButton>(mainMenu.tabs.transform).name = "CharactersTab";
         Build<UITabButton>(mainMenu.tabs.transform).name = "BoardsTab";
+        SpinTheWheelView spinView = GameMenu.GetComponentsInChildren<SpinTheWheelView>(true)[0];
+        spinView.shareButton.prefab = Build<ShareButton>(prefabs).gameObject;
+        spinView.wheel.center.segmentColors = LoadData<SpinTheWheelCenter.SegmentColors[]>("WheelColors");
         MainMenuCharacters browser = mainMenu.characters;
         browser.coinsPrice.transform.parent = browser.coinsPivot.transform;
         browser.bucksPrice.transform.parent = browser.bucksPivot.transform;
@@ -225,7 +233,8 @@ public class Game : MonoBehaviour
 
     /// <summary>
     /// A new child object with the component. A scene would set the component's public references:
-    /// here those still unset get new child objects of their types, blank placeholders.
+    /// here those still unset get new child objects of their types, blank placeholders, and unset
+    /// curves go straight from 0 to 1.
     /// </summary>
     private static Component Build(Type type, Transform parent, Action<Component> set, bool active)
     {
@@ -240,6 +249,10 @@ public class Game : MonoBehaviour
         foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
         {
             Type fieldType = field.FieldType;
+            if (fieldType == typeof(AnimationCurve) && field.GetValue(component) == null)
+            {
+                field.SetValue(component, AnimationCurve.Linear(0, 0, 1, 1));
+            }
             if (field.GetValue(component) != null || !(fieldType == typeof(GameObject) || fieldType.IsSubclassOf(typeof(Component))))
             {
                 continue;

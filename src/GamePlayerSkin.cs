@@ -8,4 +8,9 @@ public class GamePlayerSkin : MonoBehaviour
     public CharacterType characterType;
     public string outfit;
     public AnimationPlayer animationPlayer = new AnimationPlayer();
+
+    private void Update()
+    {
+        animationPlayer.Step(Time.deltaTime);
+    }
 }

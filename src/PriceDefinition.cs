@@ -4,4 +4,5 @@ using System;
 public class PriceDefinition
 {
     public string ID;
+    public int CoinPrice;
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// What the user has: currency, characters, boards, pets and boosts, and the game's settings. Save keeps it in PlayerPrefs; Load
+/// What the user has: currency, characters, boards, pets, boosts and tokens, and the game's settings. Save keeps it in PlayerPrefs; Load
 /// gives it back at the start.
 /// </summary>
 public class UserSettings
@@ -22,6 +22,9 @@ public class UserSettings
 
     [JsonSerializable("boosts")]
     public BoostManager Boosts { get; set; }
+
+    [JsonSerializable("tokens")]
+    public TokenManager Tokens { get; set; }
 
     [JsonSerializable("settings")]
     public GameSettings Settings { get; set; }
@@ -51,6 +54,7 @@ public class UserSettings
                 Boards = new EntityManager<BoardDefinition, Board>(),
                 Pets = new PetManager(),
                 Boosts = new BoostManager(),
+                Tokens = new TokenManager(),
                 Settings = new GameSettings(),
             };
             settings.Characters.Current = settings.Characters.Create(director.characterDatabase.entities[0]);

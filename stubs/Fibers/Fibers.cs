@@ -21,6 +21,8 @@ namespace Fibers
         readonly FiberBucket bucket;
         readonly Stack<IEnumerator> routines = new Stack<IEnumerator>();
         readonly List<Action> exitActions = new List<Action>();
+        readonly List<IEnumerator> dropped = new List<IEnumerator>();
+        bool stepping;
 
         /// <summary>Yielded, its action runs when the fiber ends or is terminated.</summary>
         public class OnExit
@@ -74,6 +76,20 @@ namespace Fibers
         /// <summary>Runs up to the next wait; false once the fiber has ended.</summary>
         public bool Step()
         {
+            stepping = true;
+            try
+            {
+                return StepRoutines();
+            }
+            finally
+            {
+                stepping = false;
+                DisposeDropped();
+            }
+        }
+
+        bool StepRoutines()
+        {
             while (routines.Count > 0)
             {
                 IEnumerator routine = routines.Peek();
@@ -101,13 +117,21 @@ namespace Fibers
             return false;
         }
 
+        /// <summary>Runs the OnExit actions at once. The routines' finally blocks run now, or, when
+        /// called from inside the fiber's own step, once that step has returned.</summary>
         public void Terminate()
         {
-            while (routines.Count > 0)
-            {
-                (routines.Pop() as IDisposable)?.Dispose();
-            }
+            dropped.AddRange(routines);
+            routines.Clear();
+            if (!stepping) DisposeDropped();
             RunExitActions();
+        }
+
+        void DisposeDropped()
+        {
+            IEnumerator[] routinesToDispose = dropped.ToArray();
+            dropped.Clear();
+            foreach (IEnumerator routine in routinesToDispose) (routine as IDisposable)?.Dispose();
         }
 
         void RunExitActions()
