@@ -71,6 +71,7 @@ public class Game : MonoBehaviour
         Director.boostDatabase.entities = LoadData<List<BoostDefinition>>("Boosts");
         Director.Sounds = LoadData<SoundDatabase>("Sounds");
         Director.InAppPurchaseManager = new InAppPurchaseManager(this, LoadData<List<InAppProduct>>("StoreProducts"));
+        Director.FacebookRequestManager = new FacebookRequestManager(Director.FacebookClient);
         AudioPool.InitializePool(8);
         foreach (CharacterDefinition character in Director.characterDatabase.entities)
         {
@@ -100,11 +101,15 @@ public class Game : MonoBehaviour
                 Build(view, GameMenu.transform, null, false);
             }
         }
-        // The main menu's two tab buttons, the spin view's share button and wheel colours, and the
-        // browser's prices inside the buy button.
+        // The main menu's two tab buttons, the friend lists' cell, the spin view's share button and
+        // wheel colours, and the browser's prices inside the buy button.
         MainMenuView mainMenu = GameMenu.GetComponentsInChildren<MainMenuView>(true)[0];
         Build<UITabButton>(mainMenu.tabs.transform).name = "CharactersTab";
         Build<UITabButton>(mainMenu.tabs.transform).name = "BoardsTab";
+        GameObject friendCell = Build<AskForLivesCell>(prefabs).gameObject;
+        friendCell.AddComponent<Collider>();
+        GameMenu.GetComponentsInChildren<AskForLivesView>(true)[0].itemPrefab = friendCell;
+        GameMenu.GetComponentsInChildren<InviteFriendsView>(true)[0].itemPrefab = friendCell;
         SpinTheWheelView spinView = GameMenu.GetComponentsInChildren<SpinTheWheelView>(true)[0];
         spinView.shareButton.prefab = Build<ShareButton>(prefabs).gameObject;
         spinView.wheel.center.segmentColors = LoadData<SpinTheWheelCenter.SegmentColors[]>("WheelColors");

@@ -21,6 +21,7 @@ public class GameDirector : MonoBehaviour
     public GameEventManager GameEventManager = new GameEventManager();
     public CloudClient CloudClient = new CloudClient();
     public FacebookClient FacebookClient = new FacebookClient();
+    public FacebookRequestManager FacebookRequestManager;
     public Analytics Analytics = new Analytics();
 
     public UserSettings UserSettings { get; set; }

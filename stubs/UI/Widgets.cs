@@ -1,4 +1,4 @@
-// Replacement for the UI toolkit's basic widgets: labels, containers, click events, simple buttons, layers and controller attention groups.
+// Replacement for the UI toolkit's basic widgets: labels, containers, click events, simple buttons, layers, textured quads and controller input with its attention groups.
 using UnityEngine;
 
 public class UIEvent
@@ -9,6 +9,11 @@ public class UIEvent
 public class UILabel : MonoBehaviour
 {
     public string text;
+
+    /// <summary>Rebuilds the label's geometry at once; nothing is drawn here, so there is none.</summary>
+    public void ForceUpdate()
+    {
+    }
 }
 
 public class UIContainer : MonoBehaviour
@@ -54,4 +59,24 @@ public static class NGUITools
 public class AttentionGroup
 {
     public string ID;
+}
+
+/// <summary>Shows a texture on a quad.</summary>
+public class TextureQuad : MonoBehaviour
+{
+    public Texture2D Texture { get; private set; }
+
+    public void SetTexture(Texture2D texture) { Texture = texture; }
+}
+
+/// <summary>Moves the focus of a game controller between the attention groups on screen.</summary>
+public class ControllerInputManager
+{
+    public static readonly ControllerInputManager Instance = new ControllerInputManager();
+
+    /// <summary>Set by the host while a game controller is connected.</summary>
+    public bool IsJoystickPresent;
+
+    /// <summary>Finds the groups on screen again; without a controller there is nothing to move between.</summary>
+    public void RefreshGroups() { }
 }

@@ -128,8 +128,8 @@ namespace UnityEngine
             }
             else if (obj is Component c)
             {
-                if (c is Behaviour b && b.enabled && c.awoken && c.gameObject.activeInHierarchy) c.Message("OnDisable");
-                if (c.awoken) c.Message("OnDestroy");
+                if (c is Behaviour b && b.enabled && c.awoken && c.gameObject.activeInHierarchy) c.SendUnityMessage("OnDisable");
+                if (c.awoken) c.SendUnityMessage("OnDestroy");
                 c.gameObject.components.Remove(c);
             }
             obj.destroyed = true;
@@ -149,7 +149,7 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 
         /// <summary>Calls the method of that name, public or private, as Unity calls its messages.</summary>
-        internal void Message(string methodName, object value = null)
+        internal void SendUnityMessage(string methodName, object value = null)
         {
             string key = GetType().FullName + "." + methodName;
             MethodInfo method;
@@ -188,7 +188,7 @@ namespace UnityEngine
             {
                 if (isEnabled == value) return;
                 isEnabled = value;
-                if (awoken && gameObject.activeInHierarchy) Message(value ? "OnEnable" : "OnDisable");
+                if (awoken && gameObject.activeInHierarchy) SendUnityMessage(value ? "OnEnable" : "OnDisable");
             }
         }
     }
@@ -245,9 +245,9 @@ namespace UnityEngine
                 if (nowActive && !c.awoken)
                 {
                     c.awoken = true;
-                    c.Message("Awake");
+                    c.SendUnityMessage("Awake");
                 }
-                if (c is Behaviour b && b.enabled && c.awoken && !c.destroyed) c.Message(nowActive ? "OnEnable" : "OnDisable");
+                if (c is Behaviour b && b.enabled && c.awoken && !c.destroyed) c.SendUnityMessage(nowActive ? "OnEnable" : "OnDisable");
             }
             foreach (Transform child in transform.children.ToArray())
             {
@@ -260,7 +260,7 @@ namespace UnityEngine
             foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyTree();
             foreach (Component c in components.ToArray())
             {
-                if (c.awoken) c.Message("OnDestroy");
+                if (c.awoken) c.SendUnityMessage("OnDestroy");
                 c.destroyed = true;
             }
             destroyed = true;
@@ -284,8 +284,8 @@ namespace UnityEngine
             if (activeInHierarchy)
             {
                 component.awoken = true;
-                component.Message("Awake");
-                if (component is Behaviour b && b.enabled) component.Message("OnEnable");
+                component.SendUnityMessage("Awake");
+                if (component is Behaviour b && b.enabled) component.SendUnityMessage("OnEnable");
             }
             return component;
         }
@@ -325,7 +325,7 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value)
         {
             if (!activeInHierarchy) return;
-            foreach (Component c in components.ToArray()) c.Message(methodName, value);
+            foreach (Component c in components.ToArray()) c.SendUnityMessage(methodName, value);
         }
     }
 
@@ -429,9 +429,9 @@ namespace UnityEngine
                     if (!b.started)
                     {
                         b.started = true;
-                        b.Message("Start");
+                        b.SendUnityMessage("Start");
                     }
-                    if (Runs(b)) b.Message("Update");
+                    if (Runs(b)) b.SendUnityMessage("Update");
                 }
             }
             Object.DestroyPending();
