@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Text.Json;
@@ -132,6 +133,7 @@ public class Game : MonoBehaviour
         }
         GameMenu.Initialize(this);
 
+        ThemeManager.Instance.CurrentTheme = ThemeTypes.NewYork;
         SetState(State.MainMenu);
         Director.IsFullyInitialized = true;
     }
@@ -185,6 +187,25 @@ public class Game : MonoBehaviour
         CurrentState = state;
         current = states[state];
         current.Enable();
+    }
+
+    /// <summary>
+    /// Shows the theme loading while the theme's assets load, then the game is in the theme.
+    /// </summary>
+    public void TravelToTheme(ThemeTypes theme)
+    {
+        FiberCtrl.Pool.Run(DoTravelToTheme(theme));
+    }
+
+    private IEnumerator DoTravelToTheme(ThemeTypes theme)
+    {
+        ThemeLoadingView view = GameMenu.OverlayViews.PushView<ThemeLoadingView>();
+        view.Show(theme, null);
+        yield return null;
+        // The theme's assets are blank placeholders here, so they are all loaded at once.
+        view.SetProgress(1f);
+        ThemeManager.Instance.CurrentTheme = theme;
+        view.Close();
     }
 
     public T GetGameState<T>(State state) where T : GameState

@@ -1,0 +1,9 @@
+/// <summary>
+/// Knows the theme that the game is in.
+/// </summary>
+public class ThemeManager
+{
+    public static readonly ThemeManager Instance = new ThemeManager();
+
+    public ThemeTypes CurrentTheme { get; set; }
+}
