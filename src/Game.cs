@@ -94,35 +94,7 @@ public class Game : MonoBehaviour
 
         BuildScene();
 
-        GameMenu = Build<GameMenu>(transform);
-        foreach (Type view in typeof(View).Assembly.GetTypes())
-        {
-            if (view.IsSubclassOf(typeof(View)))
-            {
-                Build(view, GameMenu.transform, null, false);
-            }
-        }
-        // The main menu's two tab buttons, the friend lists' cell, the spin view's share button and
-        // wheel colours, and the browser's prices inside the buy button.
-        MainMenuView mainMenu = GameMenu.GetComponentsInChildren<MainMenuView>(true)[0];
-        Build<UITabButton>(mainMenu.tabs.transform).name = "CharactersTab";
-        Build<UITabButton>(mainMenu.tabs.transform).name = "BoardsTab";
-        GameObject friendCell = Build<AskForLivesCell>(prefabs).gameObject;
-        friendCell.AddComponent<Collider>();
-        GameMenu.GetComponentsInChildren<AskForLivesView>(true)[0].itemPrefab = friendCell;
-        GameMenu.GetComponentsInChildren<InviteFriendsView>(true)[0].itemPrefab = friendCell;
-        SpinTheWheelView spinView = GameMenu.GetComponentsInChildren<SpinTheWheelView>(true)[0];
-        spinView.shareButton.prefab = Build<ShareButton>(prefabs).gameObject;
-        spinView.wheel.center.segmentColors = LoadData<SpinTheWheelCenter.SegmentColors[]>("WheelColors");
-        MainMenuCharacters browser = mainMenu.characters;
-        browser.coinsPrice.transform.parent = browser.coinsPivot.transform;
-        browser.bucksPrice.transform.parent = browser.bucksPivot.transform;
-        browser.iapPrice.transform.parent = browser.iapPivot.transform;
-        browser.salesPrice.transform.parent = browser.salesPivot.transform;
-        foreach (GameObject pivot in new[] { browser.coinsPivot, browser.bucksPivot, browser.iapPivot, browser.salesPivot })
-        {
-            pivot.transform.parent = browser.buyButton.transform;
-        }
+        BuildMenu(prefabs);
         states[State.MainMenu] = new GameStateMainMenu();
         states[State.Playing] = new GameStatePlaying();
         states[State.FallingDown] = new GameStateFallingDown { Environment = FallingDownEnvironment };
@@ -166,6 +138,42 @@ public class Game : MonoBehaviour
         foreach (CharacterDefinition character in Director.characterDatabase.entities)
         {
             Music.menuTracks.Add(Resources.Load<AudioClip>("Music/" + character.Name));
+        }
+    }
+
+    /// <summary>
+    /// The menu with every view; then what the views' scene would arrange: the main menu's two tab
+    /// buttons, the friend lists' cell, the spin view's share button and wheel colours, and the
+    /// browser's prices inside the buy button.
+    /// </summary>
+    private void BuildMenu(Transform prefabs)
+    {
+        GameMenu = Build<GameMenu>(transform);
+        foreach (Type view in typeof(View).Assembly.GetTypes())
+        {
+            if (view.IsSubclassOf(typeof(View)))
+            {
+                Build(view, GameMenu.transform, null, false);
+            }
+        }
+        MainMenuView mainMenu = GameMenu.GetComponentsInChildren<MainMenuView>(true)[0];
+        Build<UITabButton>(mainMenu.tabs.transform).name = "CharactersTab";
+        Build<UITabButton>(mainMenu.tabs.transform).name = "BoardsTab";
+        GameObject friendCell = Build<AskForLivesCell>(prefabs).gameObject;
+        friendCell.AddComponent<Collider>();
+        GameMenu.GetComponentsInChildren<AskForLivesView>(true)[0].itemPrefab = friendCell;
+        GameMenu.GetComponentsInChildren<InviteFriendsView>(true)[0].itemPrefab = friendCell;
+        SpinTheWheelView spinView = GameMenu.GetComponentsInChildren<SpinTheWheelView>(true)[0];
+        spinView.shareButton.prefab = Build<ShareButton>(prefabs).gameObject;
+        spinView.wheel.center.segmentColors = LoadData<SpinTheWheelCenter.SegmentColors[]>("WheelColors");
+        MainMenuCharacters browser = mainMenu.characters;
+        browser.coinsPrice.transform.parent = browser.coinsPivot.transform;
+        browser.bucksPrice.transform.parent = browser.bucksPivot.transform;
+        browser.iapPrice.transform.parent = browser.iapPivot.transform;
+        browser.salesPrice.transform.parent = browser.salesPivot.transform;
+        foreach (GameObject pivot in new[] { browser.coinsPivot, browser.bucksPivot, browser.iapPivot, browser.salesPivot })
+        {
+            pivot.transform.parent = browser.buyButton.transform;
         }
     }
 
