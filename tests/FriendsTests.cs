@@ -41,6 +41,7 @@ public class FriendsTests
         director.CloudClient.Users.Add(new TactileCloudUser { FacebookId = "7", DisplayName = "Bea" });
         director.CloudClient.Users.Add(new TactileCloudUser { FacebookId = "3", DisplayName = "Al" });
         FiberCtrl.Pool.Run(director.FacebookRequestManager.SendAskForLives(new List<string> { "9" }, error => { }));
+        TestGame.Frames(0.3f);
         view.Show();
         TestGame.Frames(0.3f);
         AskForLivesCell[] cells = Cells(view.scrollPanel);
@@ -66,6 +67,7 @@ public class FriendsTests
         Assert.Equal("Ask for lives failed", game.GameMenu.GetView<MessageBoxView>().messageLabel.text);
         director.FacebookClient.Friends.Add(first);
         TestGame.Click(view, "SendClicked");
+        TestGame.Frames(0.2f);
         Assert.False(view.gameObject.activeSelf);
         Assert.True(director.FacebookRequestManager.TimeToNextAskForLife("3").TotalHours > 23);
 
