@@ -136,7 +136,7 @@ namespace UnityEngine
             time += Time.deltaTime;
             if (time < clip.length) return;
             isPlaying = loop;
-            time = loop ? time % clip.length : 0;
+            time = loop && clip.length > 0 ? time % clip.length : 0;
         }
     }
 
