@@ -3,12 +3,6 @@ using Xunit;
 
 public class PurchaseTests
 {
-    static void Click<T>(Game game, string handler) where T : View
-    {
-        game.GameMenu.GetView<T>().gameObject.SendMessage(handler, new UIEvent());
-        TestGame.Frames(0.2f);
-    }
-
     static bool Shown<T>(Game game) where T : View
     {
         return game.GameMenu.GetView<T>().gameObject.activeSelf;
@@ -46,12 +40,12 @@ public class PurchaseTests
         Assert.False(Shown<ProgressView>(game));
         Assert.Equal("The purchase failed.", game.GameMenu.GetView<MessageBoxView>().messageLabel.text);
         Assert.Equal("none", result);
-        Click<MessageBoxView>(game, "CloseClicked");
+        TestGame.Click(game.GameMenu.GetView<MessageBoxView>(), "CloseClicked");
         Assert.Equal(("Not enough coins", 600), (result, currency.Coins));
 
         result = "none";
         Run(IAPHelper.DoSoftCurrencyPurchase(game.Director, 3000, r => result = r));
-        Click<PlatformAlertView>(game, "Button0Clicked");
+        TestGame.Click(game.GameMenu.GetView<PlatformAlertView>(), "Button0Clicked");
         Assert.Equal("Not enough coins", result);
         Assert.False(Shown<ProgressView>(game) || Shown<MessageBoxView>(game));
     }
@@ -66,10 +60,10 @@ public class PurchaseTests
 
         // Without a session the out-of-bucks view comes first: Close and Login end without a callback.
         Run(IAPHelper.DoHardCurrencyPurchase(game.Director, 30, r => result = r));
-        Click<OutOfBucksView>(game, "CloseClicked");
+        TestGame.Click(game.GameMenu.GetView<OutOfBucksView>(), "CloseClicked");
         Assert.False(Shown<PlatformAlertView>(game));
         Run(IAPHelper.DoHardCurrencyPurchase(game.Director, 30, r => result = r));
-        Click<OutOfBucksView>(game, "LoginClicked");
+        TestGame.Click(game.GameMenu.GetView<OutOfBucksView>(), "LoginClicked");
         Assert.True(game.Director.FacebookClient.IsSessionValid);
         Assert.Equal("none", result);
 
@@ -77,7 +71,7 @@ public class PurchaseTests
         Run(IAPHelper.DoHardCurrencyPurchase(game.Director, 30, r => result = r));
         Assert.Equal("You need 20 more bucks. Buy 20 bucks for $0.99?", game.GameMenu.GetView<PlatformAlertView>().messageLabel.text);
         game.Director.InAppPurchaseManager.ApproveNextPurchase();
-        Click<PlatformAlertView>(game, "Button1Clicked");
+        TestGame.Click(game.GameMenu.GetView<PlatformAlertView>(), "Button1Clicked");
         Assert.Equal((null, 0), (result, currency.Diamonds));
     }
 
@@ -92,7 +86,7 @@ public class PurchaseTests
         Run(IAPHelper.DoInAppPurchase(director, pack, s => status = s));
         Assert.True(Shown<MessageBoxView>(game));
         Assert.Equal(InAppPurchaseStatus.Cancelled, status);
-        Click<MessageBoxView>(game, "CloseClicked");
+        TestGame.Click(game.GameMenu.GetView<MessageBoxView>(), "CloseClicked");
         Assert.Equal(InAppPurchaseStatus.Failed, status);
 
         director.InAppPurchaseManager.ApproveNextPurchase();
@@ -112,7 +106,7 @@ public class PurchaseTests
         Run(IAPHelper.DoPurchaseCheapestCoinPack(director, () => calls++));
         Assert.Equal((1, 35000), (calls, director.UserSettings.Currency.Coins));
         Run(IAPHelper.DoPurchaseCheapestDiamondPack(director, () => calls++));
-        Click<MessageBoxView>(game, "CloseClicked");
+        TestGame.Click(game.GameMenu.GetView<MessageBoxView>(), "CloseClicked");
         Assert.Equal((2, 0), (calls, director.UserSettings.Currency.Diamonds));
     }
 
@@ -126,7 +120,7 @@ public class PurchaseTests
 
         game.Director.characterDatabase.BuyCharacter(game, leo, b => bought = b);
         TestGame.Frames(0.2f);
-        Click<PlatformAlertView>(game, "Button0Clicked");
+        TestGame.Click(game.GameMenu.GetView<PlatformAlertView>(), "Button0Clicked");
         Assert.Equal(false, bought);
         Assert.Null(settings.Characters.GetEntityFromDefinition(leo));
 
@@ -140,7 +134,7 @@ public class PurchaseTests
         bought = null;
         game.Director.characterDatabase.BuyCharacter(game, sam, b => bought = b);
         TestGame.Frames(0.3f);
-        Click<MessageBoxView>(game, "CloseClicked");
+        TestGame.Click(game.GameMenu.GetView<MessageBoxView>(), "CloseClicked");
         Assert.Equal(false, bought);
         Assert.Null(settings.Characters.GetEntityFromDefinition(sam));
     }
