@@ -9,24 +9,23 @@ public static class PricedPurchase
 {
     public static IEnumerator Pay(GameDirector director, string partialIAPIdentifier, int bucksPrice, int coinPrice, Action<bool> paid)
     {
+        // Stays false when the purchase ends without its callback, as DoHardCurrencyPurchase does
+        // when the user closes the out-of-bucks view or logs in.
+        bool purchased = false;
         InAppProductTactileInfo info = director.ConfigurationManager.Config.FindInAppProductInfoFromPartialId(partialIAPIdentifier);
         if (info != null)
         {
             InAppProduct product = director.InAppPurchaseManager.GetProductForIdentifier(info.FullIdentifier);
-            bool purchased = false;
             yield return IAPHelper.DoInAppPurchase(director, product, status => purchased = status == InAppPurchaseStatus.Purchased);
-            paid(purchased);
         }
         else if (bucksPrice > 0)
         {
-            // Ends without its callback when the user closes the out-of-bucks view or logs in.
-            bool purchased = false;
             yield return IAPHelper.DoHardCurrencyPurchase(director, bucksPrice, error => purchased = error == null);
-            paid(purchased);
         }
         else
         {
-            yield return IAPHelper.DoSoftCurrencyPurchase(director, coinPrice, error => paid(error == null));
+            yield return IAPHelper.DoSoftCurrencyPurchase(director, coinPrice, error => purchased = error == null);
         }
+        paid(purchased);
     }
 }
