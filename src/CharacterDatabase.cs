@@ -5,7 +5,7 @@ public class CharacterDatabase : EntityDatabase<CharacterDefinition>
 {
     /// <summary>
     /// Buys the character the way it is sold (see PricedPurchase). Once paid, the user owns it and
-    /// the settings are saved; the callback tells whether it was paid.
+    /// the settings are saved and the level-up fired; the callback tells whether it was paid.
     /// </summary>
     public void BuyCharacter(Game game, CharacterDefinition character, Action<bool> callback)
     {
@@ -20,6 +20,7 @@ public class CharacterDatabase : EntityDatabase<CharacterDefinition>
         {
             director.UserSettings.Characters.Create(character);
             director.UserSettings.Save();
+            director.GameEventManager.FireEvent(GameEventType.LevelUpCharacter);
         }
         callback(paid);
     }

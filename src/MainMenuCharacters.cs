@@ -100,9 +100,9 @@ public class MainMenuCharacters : MonoBehaviour
 
     private void NextClicked(UIEvent e)
     {
-        // Move(false) goes to the next character and Move(true) to the previous one; the UI must
+        // Move(true) goes to the next character and Move(false) to the previous one; the UI must
         // refresh after the selection changes.
-        mainMenu.Move(false);
+        mainMenu.Move(true);
 
         UpdateCharacter();
         
@@ -113,7 +113,7 @@ public class MainMenuCharacters : MonoBehaviour
 
     private void PrevClicked(UIEvent e)
     {
-        mainMenu.Move(true);
+        mainMenu.Move(false);
 
         UpdateCharacter();
 

@@ -30,7 +30,8 @@ public class MainMenuView : View, IGameView
     }
 
     /// <summary>
-    /// Tab 0 is the character browser, tab 1 the boards panel.
+    /// Tab 0 is the character browser, tab 1 the boards panel. The browser is refreshed when shown, as
+    /// TabHidden hid its buy button.
     /// </summary>
     private void ShowTab(int index)
     {
@@ -38,6 +39,10 @@ public class MainMenuView : View, IGameView
         characters.gameObject.SetActive(index == 0);
         boards.gameObject.SetActive(index != 0);
         (index == 0 ? characters.gameObject : boards.gameObject).SendMessage("TabShown", null);
+        if (index == 0)
+        {
+            characters.Refresh();
+        }
     }
 
     public void FacebookLoginClicked(UIEvent e)

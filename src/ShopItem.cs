@@ -11,7 +11,7 @@ public class ShopItem
     public int Amount { get; set; }
 
     /// <summary>
-    /// Grants the item to the user once it is paid for.
+    /// Grants the item to the user once it is paid for, and saves the settings.
     /// </summary>
     public void PurchaseSucceded(Game game)
     {
@@ -28,6 +28,7 @@ public class ShopItem
         {
             settings.Boosts.AddAmountFromShopItemType(Type, Amount);
         }
+        settings.Save();
         if (ShopItemTypePurchased != null)
         {
             ShopItemTypePurchased(Type);

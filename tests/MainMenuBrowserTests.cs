@@ -17,30 +17,38 @@ public class MainMenuBrowserTests
         Assert.Equal((true, false, true), (browser.playButton.activeSelf, browser.buyButton.activeSelf, browser.outfitsButtonPivot.activeSelf));
 
         string log = TestGame.Printed(() => browser.gameObject.SendMessage("NextClicked", new UIEvent()));
-        Assert.Equal("Analytics: CharacterShown Sam", log);
+        Assert.Equal("Analytics: CharacterShown Mia", log);
+        Assert.Equal(("MIA", false, true), (browser.nameLabel.text, browser.buyButton.activeSelf, browser.descriptionButton.activeSelf));
+        TestGame.Frames(1);
+        TestGame.Click(browser, "PrevClicked");
+        Assert.Equal(("MATT", true), (browser.nameLabel.text, browser.playButton.activeSelf));
+        TestGame.Frames(1);
+        TestGame.Click(browser, "PrevClicked");
         Assert.Null(game.Director.Sounds.characterMenuRun.Play());
         Assert.Equal("Sam", game.MusicPlayer.source.clip.name);
         Assert.Equal(("SAM", "COIN MAGNET", "$2.99"), (browser.nameLabel.text, browser.specialAblilityLabel.text, browser.iapPrice.text));
         Assert.Equal((false, true, true, false), (browser.playButton.activeSelf, browser.buyButton.activeSelf, browser.iapPivot.activeSelf, browser.outfitsButtonPivot.activeSelf));
         TestGame.Frames(1);
-        TestGame.Click(browser, "NextClicked");
+        TestGame.Click(browser, "PrevClicked");
         Assert.Equal(("40", true, false), (browser.bucksPrice.text, browser.bucksPivot.activeSelf, browser.iapPivot.activeSelf));
         TestGame.Frames(1);
-        TestGame.Click(browser, "NextClicked");
+        TestGame.Click(browser, "PrevClicked");
         Assert.Equal(("25,000", true, false), (browser.coinsPrice.text, browser.coinsPivot.activeSelf, browser.bucksPivot.activeSelf));
-        TestGame.Frames(1);
-        TestGame.Click(browser, "NextClicked");
-        Assert.Equal(("MIA", false, true), (browser.nameLabel.text, browser.buyButton.activeSelf, browser.descriptionButton.activeSelf));
 
         // A character level-up refreshes the browser only while it is on screen.
         browser.nameLabel.text = "";
         game.Director.GameEventManager.FireEvent(GameEventType.LevelUpCharacter);
-        Assert.Equal("MIA", browser.nameLabel.text);
-        TestGame.Click(game.GameMenu.GetView<MainMenuView>().tabs.GetComponentsInChildren<UIButtonSimple>(true)[1], "OnClick");
+        Assert.Equal("LEO", browser.nameLabel.text);
+        UIButtonSimple[] tabs = game.GameMenu.GetView<MainMenuView>().tabs.GetComponentsInChildren<UIButtonSimple>(true);
+        TestGame.Click(tabs[1], "OnClick");
         Assert.False(browser.gameObject.activeSelf);
         browser.nameLabel.text = "";
         game.Director.GameEventManager.FireEvent(GameEventType.LevelUpCharacter);
         Assert.Equal("", browser.nameLabel.text);
+
+        // Back on the characters tab, the unowned character shows its buy button again.
+        TestGame.Click(tabs[0], "OnClick");
+        Assert.Equal(("LEO", true, false), (browser.nameLabel.text, browser.buyButton.activeSelf, browser.playButton.activeSelf));
     }
 
     [Fact]
@@ -50,8 +58,10 @@ public class MainMenuBrowserTests
         MainMenuCharacters browser = Browser(game);
         var menu = game.GetGameState<GameStateMainMenu>(Game.State.MainMenu);
         CharacterDefinition leo = game.Director.characterDatabase.entities[2];
-        menu.FocusCharacter(game.Director.UserSettings.Characters.Create(leo));
-        game.Director.UserSettings.Characters.Entities.RemoveAt(1);
+        TestGame.Click(browser, "NextClicked");
+        TestGame.Frames(1);
+        TestGame.Click(browser, "NextClicked");
+        Assert.Equal((false, true), (browser.playButton.activeSelf, browser.buyButton.activeSelf));
 
         // Too few coins: the alert; a second click while it waits starts nothing.
         TestGame.Click(browser, "BuyClicked");
@@ -67,6 +77,7 @@ public class MainMenuBrowserTests
         Assert.Equal(5000, game.Director.UserSettings.Currency.Coins);
         Assert.Contains("\"id\":\"Leo\"", PlayerPrefs.GetString("UserSettings"));
         Assert.True(menu.ActiveCharacter.animator.IsPlaying("Buy"));
+        Assert.Equal((true, false), (browser.playButton.activeSelf, browser.buyButton.activeSelf));
     }
 
     [Fact]

@@ -108,6 +108,7 @@ public class PurchaseTests
         Run(IAPHelper.DoPurchaseCheapestDiamondPack(director, () => calls++));
         TestGame.Click(game.GameMenu.GetView<MessageBoxView>(), "CloseClicked");
         Assert.Equal((2, 0), (calls, director.UserSettings.Currency.Diamonds));
+        Assert.Equal(35000, TestGame.Start(true).Director.UserSettings.Currency.Coins);
     }
 
     [Fact]
