@@ -1,6 +1,7 @@
 // The host's part (Unity's player): creates the object that carries the Game component, runs frames,
 // and turns typed lines into clicks. Lines, from standard input:
-//   click <Component> <Handler>   sends the handler a UIEvent on the active component of that type
+//   click <Component> <Handler>   sends the handler a UIEvent on the active component of that type,
+//                                 or on the active object of that name (click BoardsTab OnClick)
 //   frames <n>                    runs n frames of 1/30 s
 //   show                          prints the views on screen and the texts of the active labels
 using System;
@@ -18,7 +19,7 @@ public static class Program
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 3 && words[0] == "click")
             {
-                Component target = Array.Find(game.GetComponentsInChildren<Component>(false), c => c.GetType().Name == words[1]);
+                Component target = Array.Find(game.GetComponentsInChildren<Component>(false), c => c.GetType().Name == words[1] || c.name == words[1]);
                 if (target == null)
                 {
                     Console.WriteLine("no active " + words[1]);

@@ -143,8 +143,9 @@ public class Game : MonoBehaviour
 
     /// <summary>
     /// The menu with every view; then what the views' scene would arrange: the main menu's two tab
-    /// buttons, the friend lists' cell, the spin view's share button and wheel colours, and the
-    /// browser's prices inside the buy button.
+    /// buttons, the friend lists' cell, the spin view's share button and wheel colours, the parts of
+    /// the wheel's slot under the pivot that the winner moves, and the prices and labels of the
+    /// character browser and the boards panel under the pivots that show them.
     /// </summary>
     private void BuildMenu(Transform prefabs)
     {
@@ -166,14 +167,33 @@ public class Game : MonoBehaviour
         SpinTheWheelView spinView = GameMenu.GetComponentsInChildren<SpinTheWheelView>(true)[0];
         spinView.shareButton.prefab = Build<ShareButton>(prefabs).gameObject;
         spinView.wheel.center.segmentColors = LoadData<SpinTheWheelCenter.SegmentColors[]>("WheelColors");
+        SpinTheWheelItem item = spinView.wheel.itemPrefab;
+        Under(item.animatingPivot.gameObject, item.boardRotator.gameObject, item.prize.gameObject, item.descriptionPivot.gameObject, item.levelUpPivot);
+        Under(item.boardRotator.gameObject, item.boardLocation.gameObject);
+        Under(item.descriptionPivot.gameObject, item.descriptionLabel.gameObject);
+        Under(item.levelUpPivot, item.levelLabel.gameObject);
         MainMenuCharacters browser = mainMenu.characters;
-        browser.coinsPrice.transform.parent = browser.coinsPivot.transform;
-        browser.bucksPrice.transform.parent = browser.bucksPivot.transform;
-        browser.iapPrice.transform.parent = browser.iapPivot.transform;
-        browser.salesPrice.transform.parent = browser.salesPivot.transform;
-        foreach (GameObject pivot in new[] { browser.coinsPivot, browser.bucksPivot, browser.iapPivot, browser.salesPivot })
+        Under(browser.coinsPivot, browser.coinsPrice.gameObject);
+        Under(browser.bucksPivot, browser.bucksPrice.gameObject);
+        Under(browser.iapPivot, browser.iapPrice.gameObject);
+        Under(browser.salesPivot, browser.salesPrice.gameObject);
+        Under(browser.buyButton, browser.coinsPivot, browser.bucksPivot, browser.iapPivot, browser.salesPivot);
+        MainMenuBoardsUpgradeButton boardButton = mainMenu.boards.upgradeButton;
+        Under(boardButton.UpgradePivot, boardButton.upgradePriceLabel.gameObject);
+        Under(boardButton.coinsPivot, boardButton.buyCoinsPriceLabel.gameObject);
+        Under(boardButton.bucksPivot, boardButton.buyBucksPriceLabel.gameObject);
+        Under(boardButton.InAppPivot, boardButton.inAppPriceLabel.gameObject);
+        Under(boardButton.GreyedOutButton, boardButton.greyedOutPriceLabel.gameObject);
+        Under(boardButton.bonusToGetPivot, boardButton.bonusToGetLabel.gameObject, boardButton.bonusToGetSubtitle.gameObject);
+        Under(boardButton.salePivot, boardButton.salePriceLabel.gameObject, boardButton.salePercentageOffLabel.gameObject);
+        Under(boardButton.BuyPivot, boardButton.coinsPivot, boardButton.bucksPivot, boardButton.InAppPivot, boardButton.salePivot);
+    }
+
+    private static void Under(GameObject pivot, params GameObject[] children)
+    {
+        foreach (GameObject child in children)
         {
-            pivot.transform.parent = browser.buyButton.transform;
+            child.transform.parent = pivot.transform;
         }
     }
 

@@ -47,6 +47,8 @@ public class SpinTheWheelWheel : MonoBehaviour
     {
         foreach (SpinTheWheelItem item in items)
         {
+            // The view moves the winner's animatingPivot to its prizePivot.
+            Destroy(item.animatingPivot.gameObject);
             Destroy(item.gameObject);
         }
         items.Clear();

@@ -133,6 +133,6 @@ public class MainMenuBrowserTests
         Assert.Equal((3, 0), (scooter.Level, game.Director.UserSettings.Currency.Coins));
         Assert.Contains("\"level\":3", PlayerPrefs.GetString("UserSettings"));
         Assert.True(button.maxedOutPivot.activeSelf);
-        Assert.False(button.UpgradePivot.activeSelf);
+        Assert.Empty(button.GetComponentsInChildren<UILabel>(false));
     }
 }

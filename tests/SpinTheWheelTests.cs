@@ -38,7 +38,7 @@ public class SpinTheWheelTests
         TestGame.Frames(8);
         Assert.Equal(SpinTheWheelWheel.WheelState.Stopped, view.wheel.CurrentState);
         Assert.Equal(22.5f, view.wheel.rotationPivot.localEulerAngles.z, 2);
-        Assert.Same(view.prizePivot, view.wheel.WinnerItem.animatingPivot.parent);
+        Assert.Same(view.wheel.WinnerItem.prize, Assert.Single(view.prizePivot.GetComponentsInChildren<DailyEventPrizeMenu>(true)));
         Assert.True(view.wheelZoomAnimator.IsPlaying("WheelZoomOut"));
         Assert.Equal(500, game.Director.UserSettings.Currency.Coins);
         Assert.Contains("\"coins\":500", PlayerPrefs.GetString("UserSettings"));
@@ -73,6 +73,7 @@ public class SpinTheWheelTests
         SpinTheWheelView view = Spin(game, 3, finished);
         TestGame.Frames(9);
         Assert.Equal("2 Star", view.wheel.WinnerItem.descriptionLabel.text);
+        Assert.Same(view.wheel.WinnerItem.prize, Assert.Single(view.prizePivot.GetComponentsInChildren<DailyEventPrizeMenu>(true)));
         Assert.Equal(6, settings.Tokens.Entities[0].Amount);
         TestGame.Click(view, "CloseClicked");
         Assert.Equal((1, 1000), (settings.Tokens.Entities[0].Amount, settings.Currency.Coins));

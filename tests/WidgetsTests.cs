@@ -54,10 +54,15 @@ public class WidgetsTests
         Transform plain = Child(grid.gameObject).transform;
         plain.localPosition = new Vector3(7, 0, 0);
 
-        grid.DoLayout();
+        Host.Frame(0.1f);
         Assert.Equal(new[] { -100f, 0f, 100f }, cells.ConvertAll(c => c.transform.localPosition.x));
         Assert.Equal(new[] { new Vector2(100, 20), new Vector2(100, 21), new Vector2(100, 22) }, cells.ConvertAll(c => c.size));
         Assert.Equal(7, plain.localPosition.x);
+
+        // A new size lays the cells out again in the next frame.
+        grid.size = new Vector2(600, 50);
+        Host.Frame(0.1f);
+        Assert.Equal(new[] { -200f, 0f, 200f }, cells.ConvertAll(c => c.transform.localPosition.x));
     }
 
     [Fact]

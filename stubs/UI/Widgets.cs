@@ -26,6 +26,16 @@ public class UIContainer : MonoBehaviour
     public virtual void DoLayout()
     {
     }
+
+    /// <summary>A container lays its children out again when its size changes.</summary>
+    private void Update()
+    {
+        if (!size.Equals(lastSize))
+        {
+            DoLayout();
+            lastSize = size;
+        }
+    }
 }
 
 /// <summary>A click (the input system's OnClick message) sends methodName to the receiver with a
