@@ -93,7 +93,7 @@ public class AskForLivesView : View, IGameView {
 	#region Coroutines
 	/// <summary>
 	/// Runs only while the Facebook session is valid; otherwise the list stays empty. The spinner
-	/// stays on if the cached friend list comes back null.
+	/// goes once the update ends, also when the cached friend list comes back null.
 	/// </summary>
 	private IEnumerator DoUpdate() {
 		if (game.Director.FacebookClient.IsSessionValid) {
@@ -143,10 +143,9 @@ public class AskForLivesView : View, IGameView {
 				while (users.Count > 50) {
 					users.RemoveAt(users.Count - 1);
 				}
-
-				spinner.SetActive(false);
 			}
 
+			spinner.SetActive(false);
 			UpdateList();
 		}
 	}
@@ -214,7 +213,7 @@ public class AskForLivesView : View, IGameView {
 
 	/// <summary>
 	/// Lays the cells out in two columns. Width is twice the widest cell, and height grows by one
-	/// row per odd index. For example, 5 items of height 100 give 200, which is then raised to at
+	/// row per even index. For example, 5 items of height 100 give 300, which is then raised to at
 	/// least the panel height.
 	/// </summary>
 	private void AlignItems() {
@@ -227,7 +226,7 @@ public class AskForLivesView : View, IGameView {
 			var item = items[index];
 			size.x = Mathf.Max(size.x, item.container.size.x * 2);
 
-			if (index % 2 != 0) {
+			if (index % 2 == 0) {
 				size.y += item.container.size.y;
 			}
 		}

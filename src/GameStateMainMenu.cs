@@ -31,9 +31,9 @@ public class GameStateMainMenu : GameState
                 if( game.Director.UserSettings.Characters.Current != null && 
                     game.Director.UserSettings.Characters.Current.Definition == game.Director.characterDatabase.entities[i])
                 {
-                    // This is set before CreateCharacter, so the current character is created with
-                    // isInFocus true.
-                    selectedCharacter = i;
+                    // This is set before CreateCharacter, to the carousel index that the current
+                    // character gets, so it is created with isInFocus true.
+                    selectedCharacter = characters.Count;
                 }
 
                 bool createCharacter = true;
@@ -52,7 +52,7 @@ public class GameStateMainMenu : GameState
 
                 if (createCharacter)
                 {
-                    CreateCharacter(game.Director.characterDatabase.entities[i], selectedCharacter == i);
+                    CreateCharacter(game.Director.characterDatabase.entities[i], selectedCharacter == characters.Count);
                 }
             }
             
@@ -338,7 +338,7 @@ public class GameStateMainMenu : GameState
     {
         get
         {
-            return game.Director.characterDatabase.entities[selectedCharacter % characters.Count];
+            return ActiveCharacter.Character;
         }
     }
 

@@ -165,10 +165,9 @@ public class InviteFriendsView : View, IGameView {
 				for (var i = 0; i < users.Count; ++i) {
 					selectedUsers.Add(users[i].Id);
 				}
-
-				spinner.SetActive(false);
 			}
 
+			spinner.SetActive(false);
 
 			RefreshList();
 		}

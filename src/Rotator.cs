@@ -20,7 +20,8 @@ public class Rotator : MonoBehaviour
         }
         else
         {
-            transform.rotation = transform.rotation * rotation;
+            // Left-multiplying applies the step about the world's axes.
+            transform.rotation = rotation * transform.rotation;
         }
     }
 }

@@ -46,7 +46,7 @@ public class SoundDefinition
         {
             return sound;
         }
-        float sum = 0;
+        float sum = sound.Probability;
         for (int i = 0; i < Additional.Count; i++)
         {
             Sound.SoundData additionalSound = Additional[i];
@@ -91,9 +91,8 @@ public class SoundDefinition
         if (cooldownTime > 0)
         {
             float cooldown = nextCooldown - Time.timeSinceLevelLoad;
-            // Blocks only while under one second of cooldown remains, so a cooldownTime above 1
-            // lets plays through early in the wait.
-            if (cooldown > 0 && cooldown < 1)
+            // Blocks for as long as any cooldown remains.
+            if (cooldown > 0)
             {
                 return null;
             }
@@ -129,7 +128,7 @@ public class SoundDefinition
         }
 
         // When source is null here, source.gameObject throws.
-        if (!soundData.Loop && !pooled)
+        if (!pooled && !source.loop)
         {
             // pooled sounds don't get destroyed
             GameObject.Destroy(source.gameObject, soundData.Clip.length);

@@ -68,7 +68,9 @@ public class SpinTheWheelCenter : UnityEngine.MonoBehaviour
 			CreatePieMesh(UnityEngine.Vector3.zero, radius, i*fAngle, i*fAngle+fAngle, 64/ numberOfSections, verts, vertColors, tris, uvs, segmentColors.GetColor(i));
 		}
 
-		// A fresh mesh is assigned here, so the mesh cleared above is not the one displayed.
+		// A fresh mesh is assigned here, so the mesh cleared above is not the one displayed; the old
+		// one is destroyed, so meshes do not pile up.
+		UnityEngine.Object.Destroy(mesh);
 		mesh = new UnityEngine.Mesh();
 		mesh.vertices = verts.ToArray();
 		mesh.uv = uvs.ToArray();

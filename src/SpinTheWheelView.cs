@@ -284,9 +284,6 @@ public class SpinTheWheelView : View, IGameView
             }
             else
             {
-                // A board level-up closes this view at once and opens BoardLevelUpView instead, so
-                // tap-to-close is never reached.
-                this.CloseView();
                 board.Level += levelUpAmount;
 
                 // Board level is capped at 24; e.g. level 22 plus 5 becomes 24.
@@ -354,6 +351,11 @@ public class SpinTheWheelView : View, IGameView
         }
 
         this.game.SaveUserSettings();            
+
+        // A board level-up closes this view at once, once the level is raised and saved, and opens
+        // BoardLevelUpView instead, so tap-to-close is never reached.
+        if (boardsWereChanged && !boardWasGiven)
+            this.CloseView();
     }
 
 }

@@ -37,9 +37,9 @@ public class StepProgressBar : MonoBehaviour
             if (steps != value)
             {
                 steps = value;
-                // With one step or fewer there are no inner boundaries, so no indicators are built
-                // and any old ones stay as they are.
-                if (stepIndicator != null && steps > 1)
+                // With one step or fewer there are no inner boundaries, so the old indicators go and
+                // none are built.
+                if (stepIndicator != null)
                 {
                     // BUILD the new ones
                     if (indicators != null)
@@ -51,7 +51,7 @@ public class StepProgressBar : MonoBehaviour
                         indicators = null;
                     }
                     // N steps have N - 1 inner boundaries, so 4 steps give 3 markers.
-                    indicators = new GameObject[steps - 1];
+                    indicators = new GameObject[Mathf.Max(steps - 1, 0)];
                     for (int i = 0; i < indicators.Length; i++)
                     {
                         indicators[i] = Instantiate(stepIndicator) as GameObject;

@@ -105,6 +105,11 @@ public class EngineScriptsTests
         rotator.xDegreesPerSecond = 0;
         rotator.zDegreesPerSecond = 90;
         var stepper = new GameObject().AddComponent<StepRotator>();
+        // Off local space, the turn is about the world's axes: a quarter turn about x rolls an
+        // object that faces right.
+        var world = new GameObject().AddComponent<Rotator>();
+        world.xDegreesPerSecond = 450;
+        world.transform.rotation = Quaternion.Euler(0, 90, 0);
 
         Host.Frame(0.05f);
         Assert.Equal(0, stepper.transform.localEulerAngles.z, 3);
@@ -113,6 +118,8 @@ public class EngineScriptsTests
         Host.Frame(0.1f);
         Assert.Equal(30, stepper.transform.localEulerAngles.z, 3);
         Assert.Equal(18, rotator.transform.localEulerAngles.z, 3);
+        Vector3 angles = world.transform.localEulerAngles;
+        Assert.Equal((0, 90, 90), ((int)Math.Round(angles.x), (int)Math.Round(angles.y), (int)Math.Round(angles.z)));
     }
 
     [Fact]

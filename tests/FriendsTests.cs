@@ -71,9 +71,13 @@ public class FriendsTests
         Assert.False(view.gameObject.activeSelf);
         Assert.True(director.FacebookRequestManager.TimeToNextAskForLife("3").TotalHours > 23);
 
+        // Five cells of 100 by 100 take three rows.
+        view.itemPrefab.GetComponent<AskForLivesCell>().container.size = new Vector2(100, 100);
+        director.FacebookClient.Friends.Add(new FacebookUser { Id = "new", Name = "New", FirstName = "New" });
         game.GameMenu.OverlayViews.PushView<AskForLivesView>().Show();
         TestGame.Frames(0.3f);
-        Assert.Equal(4, Cells(view.scrollPanel).Length);
+        Assert.Equal(5, Cells(view.scrollPanel).Length);
+        Assert.Equal(new Vector2(200, 300), view.scrollPanel.ContentSize);
     }
 
     [Fact]

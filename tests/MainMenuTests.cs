@@ -78,6 +78,17 @@ public class MainMenuTests
         TestGame.Frames(1f);
         menu.Move(true);
         Assert.Same(zoe, game.Director.UserSettings.Characters.Current);
+
+        // An expired character left out before the current one: the carousel's own index is used.
+        characters[1].AvailableUntil = "2020-01-31";
+        game.Director.UserSettings.Characters.Current = game.Director.UserSettings.Characters.Create(characters[4]);
+        menu = new GameStateMainMenu();
+        typeof(GameState).GetMethod("Setup", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(menu, new object[] { game });
+        Assert.Equal("Sam", menu.SelectedCharacter.Name);
+        Assert.True(TestGame.Carousel(characters[4]).IsInFocus);
+        Assert.Equal(Focus, TestGame.Carousel(characters[4]).transform.position);
+        menu.Move(false);
+        Assert.Equal("Zoe", menu.SelectedCharacter.Name);
     }
 
     [Fact]

@@ -50,17 +50,31 @@ public class SoundsAndShopTests
         Assert.Null(sounds.characterMenuRun.Play());
         TestGame.Frames(0.4f);
         Assert.NotNull(sounds.characterMenuRun.Play());
-        // As written, only the last second of a cooldown holds a play back.
+        // A cooldown of 5 s holds plays back for all of it.
         var slow = new SoundDefinition { sound = new Sound.SoundData { Clip = new AudioClip { length = 1 } }, cooldownTime = 5, pooled = false };
-        Assert.NotNull(slow.Play());
-        Assert.NotNull(slow.Play());
+        AudioSource oneShot = slow.Play();
+        Assert.Null(slow.Play());
 
+        // Not pooled, a forced loop stays after its clip's length, as a one-shot does not.
         AudioSource loop = sounds.openGearLoop.Play();
         Assert.Contains(loop, SoundDatabase.LoopingSounds);
-        AudioSource oneShot = slow.Play();
+        AudioSource forced = new SoundDefinition { sound = slow.sound, pooled = false }.Play(true);
         TestGame.Frames(1.2f);
         Assert.True(oneShot == null);
         Assert.False(loop == null);
+        Assert.False(forced == null);
+        Assert.Contains(forced, SoundDatabase.LoopingSounds);
+
+        // The main sound and two more of the same weight take a third of the draws each.
+        AudioClip b = new AudioClip(), c = new AudioClip();
+        var three = new SoundDefinition { sound = slow.sound, Additional = { new Sound.SoundData { Clip = b }, new Sound.SoundData { Clip = c } } };
+        for (int seed = 0; seed < 20; seed++)
+        {
+            UnityEngine.Random.InitState(seed);
+            float draw = UnityEngine.Random.value * 3;
+            UnityEngine.Random.InitState(seed);
+            Assert.Same(draw < 1 ? slow.sound.Clip : draw < 2 ? b : c, three.Play().clip);
+        }
     }
 
     [Fact]

@@ -7,11 +7,11 @@ public class SpinTheWheelTests
     /// <summary>
     /// Shows the view with the current character and the data's wheel, seeded so that the slot wins.
     /// </summary>
-    static SpinTheWheelView Spin(Game game, int slot, List<SpinTheWheelView> finished)
+    static SpinTheWheelView Spin(Game game, int slot, System.Action<SpinTheWheelView> finished)
     {
         SpinWheelDefinition wheel = game.Director.ConfigurationManager.Config.SpinWheels[0];
         SpinTheWheelView view = game.GameMenu.OverlayViews.PushView<SpinTheWheelView>();
-        view.Show(game.Director.UserSettings.Characters.Current, wheel, finished.Add);
+        view.Show(game.Director.UserSettings.Characters.Current, wheel, finished);
         int seed = 0;
         do
         {
@@ -29,7 +29,7 @@ public class SpinTheWheelTests
         GamePlayerSkin skin = game.Director.UserSettings.Characters.Current.Definition.SkinModel;
         Transform oldParent = skin.transform.parent;
         var finished = new List<SpinTheWheelView>();
-        SpinTheWheelView view = Spin(game, 0, finished);
+        SpinTheWheelView view = Spin(game, 0, finished.Add);
         Assert.Same(view.characterPivot, skin.transform.parent);
 
         TestGame.Frames(0.5f);
@@ -62,7 +62,7 @@ public class SpinTheWheelTests
         var finished = new List<SpinTheWheelView>();
         foreach (int slot in new[] { 1, 2 })
         {
-            Spin(game, slot, finished);
+            Spin(game, slot, finished.Add);
             TestGame.Frames(9);
             TestGame.Click(game.GameMenu.GetView<SpinTheWheelView>(), "CloseClicked");
         }
@@ -70,7 +70,7 @@ public class SpinTheWheelTests
 
         // Two stars on top of four: on close, five are traded for the token's prize.
         settings.Tokens.IncrementToken("Star", 4);
-        SpinTheWheelView view = Spin(game, 3, finished);
+        SpinTheWheelView view = Spin(game, 3, finished.Add);
         TestGame.Frames(9);
         Assert.Equal("2 Star", view.wheel.WinnerItem.descriptionLabel.text);
         Assert.Same(view.wheel.WinnerItem.prize, Assert.Single(view.prizePivot.GetComponentsInChildren<DailyEventPrizeMenu>(true)));
@@ -88,7 +88,7 @@ public class SpinTheWheelTests
         game.Director.GameEventManager.OnEvent += (manager, gameEvent, amount, absolute) => events.Add(gameEvent);
         var finished = new List<SpinTheWheelView>();
 
-        SpinTheWheelView view = Spin(game, 4, finished);
+        SpinTheWheelView view = Spin(game, 4, finished.Add);
         string log = TestGame.Printed(() => TestGame.Frames(9));
         Assert.Contains("Analytics: BoardWon Rocket Street Board", log);
         Assert.Equal("Rocket", settings.Boards.Current.Definition.Name);
@@ -96,16 +96,20 @@ public class SpinTheWheelTests
         TestGame.Click(view, "CloseClicked");
         Assert.Contains(GameEventType.BuyBoard, events);
 
-        // An owned board goes up by the item's prize, at most to 24, and the view closes at once.
+        // An owned board goes up by the item's prize, at most to 24, and the view closes at once,
+        // once the level is saved.
         Board classic = settings.Boards.GetEntityFromDefinition(game.Director.boardDatabase.entities[0]);
         classic.Level = 23;
-        view = Spin(game, 5, finished);
+        var closed = new List<(bool, string)>();
+        view = Spin(game, 5, v => { finished.Add(v); closed.Add((v.BoardsWereChanged, PlayerPrefs.GetString("UserSettings"))); });
         int prize = view.wheel.WinnerItem.LevelUpPrize;
         Assert.InRange(prize, 1, 3);
         Assert.Equal("+" + prize, view.wheel.WinnerItem.levelLabel.text);
         TestGame.Printed(() => TestGame.Frames(9));
         Assert.Equal(24, classic.Level);
         Assert.Equal(2, finished.Count);
+        Assert.True(closed[0].Item1);
+        Assert.Contains("\"level\":24", closed[0].Item2);
         BoardLevelUpView levelUp = game.GameMenu.GetView<BoardLevelUpView>();
         Assert.True(levelUp.gameObject.activeSelf);
         Assert.Equal(("Classic", "24", "5,000"), (levelUp.boardLabel.text, levelUp.levelLabel.text, levelUp.costLabel.text));
