@@ -85,7 +85,7 @@ public class SpinTheWheelCenter : UnityEngine.MonoBehaviour
 	                                  List<UnityEngine.Vector3> positions, List<UnityEngine.Color> colors, List<int> triangles, List<UnityEngine.Vector2> uvs, 
 	                                  UnityEngine.Color color, float zPos = 0.0f, bool dontCreateGlow = false)
 	{
-		int temp = positions.Count;
+		int firstVertex = positions.Count;
 		
 		startAngle *= UnityEngine.Mathf.Deg2Rad;
 		endAngle *= UnityEngine.Mathf.Deg2Rad;
@@ -101,8 +101,8 @@ public class SpinTheWheelCenter : UnityEngine.MonoBehaviour
 			float factor = UnityEngine.Mathf.Sin(segmentDelta * i); //just to make it look cooler
 			
 			// Sin goes on x and Cos on y, so angle 0 points up and angles increase clockwise.
-			UnityEngine.Vector2 temp2 = new UnityEngine.Vector2(UnityEngine.Mathf.Sin(angle), UnityEngine.Mathf.Cos(angle));
-			UnityEngine.Vector3 pos1 = new UnityEngine.Vector3(temp2.x * (radius), temp2.y * (radius), zPos);
+			UnityEngine.Vector2 direction = new UnityEngine.Vector2(UnityEngine.Mathf.Sin(angle), UnityEngine.Mathf.Cos(angle));
+			UnityEngine.Vector3 pos1 = new UnityEngine.Vector3(direction.x * (radius), direction.y * (radius), zPos);
 			UnityEngine.Vector3 pos2 = new UnityEngine.Vector3(0, 0, zPos);
 			
 			// 0, 2, 4, 6, 8          std tri
@@ -127,7 +127,7 @@ public class SpinTheWheelCenter : UnityEngine.MonoBehaviour
 		// 2-vertex stride of the loop above.
 		for (int i = 0; i < segments; i++) 
 		{ 
-			int offset = temp + i * facesPerSegment; 
+			int offset = firstVertex + i * facesPerSegment; 
 			triangles.Add(offset); 
 			triangles.Add(offset + 1); 
 			triangles.Add(offset + facesPerSegment + 1);
@@ -143,27 +143,27 @@ public class SpinTheWheelCenter : UnityEngine.MonoBehaviour
 		// The edge strips are moved 0.025 toward negative z so they sit in front of the slice
 		// fill.
 		center.z = (center.z) - 0.025f;
-		int temp2a = positions.Count;
-		UnityEngine.Vector3 temp3 = new UnityEngine.Vector3(UnityEngine.Mathf.Sin(startAngle), UnityEngine.Mathf.Cos(startAngle), 0);
+		int startEdgeVertex = positions.Count;
+		UnityEngine.Vector3 startDirection = new UnityEngine.Vector3(UnityEngine.Mathf.Sin(startAngle), UnityEngine.Mathf.Cos(startAngle), 0);
 		// perp is the radius direction turned a quarter turn, so the strip has a width of
 		// offsetDist to one side of the start edge.
-		UnityEngine.Vector3 perp = new UnityEngine.Vector3(temp3.y, -temp3.x, 0);
+		UnityEngine.Vector3 perp = new UnityEngine.Vector3(startDirection.y, -startDirection.x, 0);
 		positions.Add(center);
 		positions.Add(center + perp * offsetDist);
-		positions.Add(center + temp3 * radius + perp * offsetDist);
-		positions.Add(center + temp3 * radius);
+		positions.Add(center + startDirection * radius + perp * offsetDist);
+		positions.Add(center + startDirection * radius);
 		uvs.Add(new UnityEngine.Vector2(0.45f, 0));
 		uvs.Add(new UnityEngine.Vector2(1,0));
 		uvs.Add(new UnityEngine.Vector2(1,1));
 		uvs.Add(new UnityEngine.Vector2(0.45f,1));
 		
-		triangles.Add(temp2a);
-		triangles.Add(temp2a + 1);
-		triangles.Add(temp2a + 2);
+		triangles.Add(startEdgeVertex);
+		triangles.Add(startEdgeVertex + 1);
+		triangles.Add(startEdgeVertex + 2);
 		
-		triangles.Add(temp2a);
-		triangles.Add(temp2a + 2);
-		triangles.Add(temp2a + 3);
+		triangles.Add(startEdgeVertex);
+		triangles.Add(startEdgeVertex + 2);
+		triangles.Add(startEdgeVertex + 3);
 		
 		// The edge strips are white at 0.4 alpha whatever the slice colour.
 		UnityEngine.Color color1 = new UnityEngine.Color(1f,1f,1f, 0.4f);
@@ -173,27 +173,27 @@ public class SpinTheWheelCenter : UnityEngine.MonoBehaviour
 		colors.Add(color1);
 		
 		//second edge
-		int temp3a = positions.Count;
-		UnityEngine.Vector3 temp3b = new UnityEngine.Vector3(UnityEngine.Mathf.Sin(endAngle), UnityEngine.Mathf.Cos(endAngle), 0);
+		int endEdgeVertex = positions.Count;
+		UnityEngine.Vector3 endDirection = new UnityEngine.Vector3(UnityEngine.Mathf.Sin(endAngle), UnityEngine.Mathf.Cos(endAngle), 0);
 		// This perpendicular has the opposite sign, so the end-edge strip lies on the other side
 		// of its edge, facing the start strip.
-		UnityEngine.Vector3 perp2 = new UnityEngine.Vector3(-temp3b.y, temp3b.x, 0);
+		UnityEngine.Vector3 perp2 = new UnityEngine.Vector3(-endDirection.y, endDirection.x, 0);
 		positions.Add(center);
 		positions.Add(center + perp2 * offsetDist);
-		positions.Add(center + temp3b * radius + perp2 * offsetDist);
-		positions.Add(center + temp3b * radius);
+		positions.Add(center + endDirection * radius + perp2 * offsetDist);
+		positions.Add(center + endDirection * radius);
 		uvs.Add(new UnityEngine.Vector2(0.45f, 0));
 		uvs.Add(new UnityEngine.Vector2(1,0));
 		uvs.Add(new UnityEngine.Vector2(1,1));
 		uvs.Add(new UnityEngine.Vector2(0.45f,1));
 		
-		triangles.Add(temp3a);
-		triangles.Add(temp3a + 1);
-		triangles.Add(temp3a + 2);
+		triangles.Add(endEdgeVertex);
+		triangles.Add(endEdgeVertex + 1);
+		triangles.Add(endEdgeVertex + 2);
 		
-		triangles.Add(temp3a);
-		triangles.Add(temp3a + 2);
-		triangles.Add(temp3a + 3);
+		triangles.Add(endEdgeVertex);
+		triangles.Add(endEdgeVertex + 2);
+		triangles.Add(endEdgeVertex + 3);
 		
 		UnityEngine.Color color2 = new UnityEngine.Color(1f,1f,1f, 0.4f);
 		colors.Add(color2);
