@@ -16,7 +16,6 @@ public static class AndroidPluginManager {
 	public static AndroidJavaObject GetPlugin(string fullyQualifiedClassName) {
 		// Passes the class name to the Java-side getPlugin and returns whatever object it gives
 		// back.
-		AndroidJavaObject plugin = _pluginManager.Call<AndroidJavaObject>("getPlugin", new object[] { fullyQualifiedClassName });
-		return plugin;
+		return _pluginManager.Call<AndroidJavaObject>("getPlugin", new object[] { fullyQualifiedClassName });
 	}
 }

@@ -80,8 +80,7 @@ public class GameStateMainMenu : GameState
             for (int i = 0; i < characters.Count; ++i)
             {
                 MainMenuCharacter c = characters[i];
-                AnimationPlayer animationPlayer1 = c.Character.SkinModel.animationPlayer;
-                animationPlayer1.UnloadGameAnimations();
+                c.Character.SkinModel.animationPlayer.UnloadGameAnimations();
             }
             animationPlayer.LoadGameAnimations();
         }
@@ -272,8 +271,8 @@ public class GameStateMainMenu : GameState
         for (int i = 0; i < characters.Count; ++i)
         {
             // Only the focused character and its two neighbours stay active.
-            bool deAc = !(i == left || i == index || i == right);
-            characters[i].gameObject.SetActive(!deAc);
+            bool deactivate = !(i == left || i == index || i == right);
+            characters[i].gameObject.SetActive(!deactivate);
         }
 
 

@@ -73,7 +73,6 @@ public class SerializerHelper
 
     public int LoadInt()
     {
-        int value = (int)LoadFloat();
-        return value;
+        return (int)LoadFloat();
     }	
 }

@@ -51,9 +51,9 @@ public class SlicedProgressBar : MonoBehaviour
     {
         // A 10% floor keeps the sprite visible even at zero progress.
         percent = Mathf.Max(percent, 0.1f);
-        Vector3 position = sprite.transform.localScale;
-        // Scale, not position, is set to a fraction of the container width.
-        position.x = container.size.x * percent;
-        sprite.transform.localScale = position;
+        Vector3 scale = sprite.transform.localScale;
+        // The x scale is set to a fraction of the container width.
+        scale.x = container.size.x * percent;
+        sprite.transform.localScale = scale;
     }
 }

@@ -79,7 +79,6 @@ public class SpinTheWheelView : View, IGameView
         this.skin = character.Definition.SkinModel;
         this.skinLayer = this.skin.gameObject.layer;
         this.oldTransform = this.skin.transform.parent;
-        this.skin = character.Definition.SkinModel;
         this.skin.transform.parent = this.characterPivot;
         this.skin.transform.localScale = Vector3.one;
         this.skin.transform.localPosition = Vector3.zero;
@@ -295,7 +294,7 @@ public class SpinTheWheelView : View, IGameView
                     board.Level);
 
                 // they already have this board so they're being awarded a level instead.
-                int upgradeCost = this.spinWheel. Price.CoinPrice<=0?10000:this.spinWheel.Price.CoinPrice;
+                int upgradeCost = this.spinWheel.Price.CoinPrice<=0?10000:this.spinWheel.Price.CoinPrice;
                 // A wheel without a positive coin price uses 10000 as the upgrade cost shown.
                 this.game.GameMenu.OverlayViews.PushView<BoardLevelUpView>().Show(board, upgradeCost);
             }

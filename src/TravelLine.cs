@@ -41,8 +41,8 @@ public class TravelLine : MonoBehaviour
                 angle = Mathf.Lerp(-40.0f, 70.0f, (float)Randomizer.NextDouble());
                 angle *= Mathf.Deg2Rad;
                 points[0] = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
-                float dot = Vector2.Angle(lastEndSpeed, points[0]);
-                if (dot > 60.0f)
+                float angleToLastEnd = Vector2.Angle(lastEndSpeed, points[0]);
+                if (angleToLastEnd > 60.0f)
                     break;
             }
         }
