@@ -131,8 +131,8 @@ public class SpinTheWheelItem : UnityEngine.MonoBehaviour
 			{
 			    if (board != null)
 			    {
-				    // Any class other than the default one plays the scooter clip.
-				    boardAnimator.Play(board.boardClass != default(BoardDefinition.BoardClass) ? "SpinTheWheelItemScooterAnim" : "SpinTheWheelItemBoardAnim");
+				    // Any class other than Board plays the scooter clip.
+				    boardAnimator.Play(board.boardClass != BoardDefinition.BoardClass.Board ? "SpinTheWheelItemScooterAnim" : "SpinTheWheelItemBoardAnim");
 			    }
             }),
 			FiberHelper.RunSerial(FiberHelper.Wait(0.25f), FiberAnimations.MoveLocalTransform(levelUpPivot.transform, levelUpPivot.transform.localPosition,
@@ -145,10 +145,10 @@ public class SpinTheWheelItem : UnityEngine.MonoBehaviour
 		if (board != null) {
 			boardRotator.enabled = true;
 			boardRotator.xDegreesPerSecond = 0;
-			// Scooters spin about y, default-class boards about z, and any other class stays
+			// Scooters spin about y, boards of class Board about z, and any other class stays
 			// still.
 			boardRotator.yDegreesPerSecond = board.boardClass == BoardDefinition.BoardClass.Scooter ? 60 : 0;
-			boardRotator.zDegreesPerSecond = board.boardClass != default(BoardDefinition.BoardClass) ? 0 : 60;
+			boardRotator.zDegreesPerSecond = board.boardClass != BoardDefinition.BoardClass.Board ? 0 : 60;
 		}
 	}
 
