@@ -7,8 +7,8 @@ using System.Text.Json.Serialization;
 using UnityEngine;
 
 /// <summary>
-/// The start: the host creates the object that carries this component. Scenes are not part of these
-/// files, so Awake builds in code what the scene would hold, then enters the main menu.
+/// The start: the host creates the object that carries this component. Scenes are not part of this
+/// project, so Awake builds in code what the scene would hold, then enters the main menu.
 /// </summary>
 public class Game : MonoBehaviour
 {

@@ -13,7 +13,7 @@ public class GameOverView : View, IGameView
     }
 
     /// <summary>
-    /// The run's results come from the gameplay, which these files don't hold; the view only shows.
+    /// The run's results come from the gameplay, which this project doesn't hold; the view only shows.
     /// </summary>
     public void Begin()
     {

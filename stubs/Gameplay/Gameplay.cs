@@ -1,4 +1,4 @@
-// Plain stand-in for the runner gameplay that these files don't hold: level spawner and modules, player, game camera, helicopter, the falling-down follow camera and the playing state.
+// Plain stand-in for the runner gameplay that this project doesn't hold: level spawner and modules, player, game camera, helicopter, the falling-down follow camera and the playing state.
 using System.Collections;
 using UnityEngine;
 

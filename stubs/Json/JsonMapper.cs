@@ -1,4 +1,4 @@
-// Replacement for the JSON library whose [JsonSerializable] attribute the files use: maps those properties to and from JSON text, on System.Text.Json.
+// Replacement for the JSON library whose [JsonSerializable] attribute the scripts use: maps those properties to and from JSON text, on System.Text.Json.
 using System;
 using System.Collections;
 using System.Collections.Generic;
